@@ -25,6 +25,7 @@ namespace ZalroZa.Keypad.Controls
         private ILicenseService _licenseService;
         private EventWaitHandle eventMDScanStartEvent;
         private MouseButtonEventHandler _registrationClickHandler;
+        private MouseButtonEventHandler _activationClickHandler;
 
         /// <summary>
         /// Startup runs the license check before InitializeComponent, so the registration or
@@ -57,11 +58,18 @@ namespace ZalroZa.Keypad.Controls
                 }
 
                 // While failures remain and activation was not confirmed, every mouse press on the
-                // keypad reopens the activation dialog. This handler is anonymous, so it is never
-                // detached.
+                // keypad reopens the activation dialog. The handler is kept in a field so that a
+                // successful activation in a reopened dialog detaches it.
                 if (failures.Any() && !lockApp)
                 {
-                    this.PreviewMouseDown += (e, f) => ShowActivationWindow(license, failures);
+                    _activationClickHandler = (e, f) =>
+                    {
+                        if (ShowActivationWindow(license, failures) == true)
+                        {
+                            this.PreviewMouseDown -= _activationClickHandler;
+                        }
+                    };
+                    this.PreviewMouseDown += _activationClickHandler;
                 }
             }
 
