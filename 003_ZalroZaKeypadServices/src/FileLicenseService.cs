@@ -29,7 +29,8 @@ namespace ZalroZa.Keypad.Services
 
         public License GetLicense()
         {
-            return LicenseExists() ? License.Load(File.ReadAllText(_settingsService.GetSettings().LicenseFilePath)) : null;
+            var licenseFilePath = _settingsService.GetSettings().LicenseFilePath;
+            return File.Exists(licenseFilePath) ? License.Load(File.ReadAllText(licenseFilePath)) : null;
         }
 
         public IList<IValidationFailure> ValidateLicense(License license = null)
