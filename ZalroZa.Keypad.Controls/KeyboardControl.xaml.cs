@@ -245,7 +245,7 @@ namespace ZalroZa.Keypad.Controls
 
             window.ShowDialog();
 
-            // Refresh UI with latest settings settings
+            // Refresh UI with latest settings
             var latestSettings = _settings.GetSettings();
             ((SettingsViewModel)DataContext).Settings = latestSettings;
             if(latestSettings.KeyboardPosition != originalSettings.KeyboardPosition)
